@@ -248,4 +248,34 @@ namespace Syretro.Mce.mce2dvbs
         /// </summary>
         Classic,
     }
+
+    /// <summary>
+    /// Display state of a task pane group.
+    /// </summary>
+    public enum GroupState
+    {
+        /// <summary>
+        /// The group shows its content.
+        /// </summary>
+        Expanded,
+        /// <summary>
+        /// Only the title of the group shows.
+        /// </summary>
+        Collapsed,
+    }
+
+    /// <summary>
+    /// Arrows drawn by DrawUtil.DrawGlyph.
+    /// </summary>
+    public enum Glyph
+    {
+        /// <summary>
+        /// Arrow pointing up.
+        /// </summary>
+        Up,
+        /// <summary>
+        /// Arrow pointing down.
+        /// </summary>
+        Down,
+    }
 }

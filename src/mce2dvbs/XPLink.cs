@@ -115,6 +115,49 @@ namespace Syretro.Mce.mce2dvbs {
             text.Dispose();
         }
 
+        #region layout
+        /// <summary>
+        /// Lays the link out: the image at the left, placed vertically by ImageAlign, and the text
+        /// after it, aligned by TextAlign.
+        /// </summary>
+        void GetParams(out StringFormat stringFormat, out Rectangle imageRect, out Rectangle textRect) {
+            stringFormat = new StringFormat();
+            stringFormat.Alignment = Horizontal(TextAlign);
+            stringFormat.LineAlignment = Vertical(TextAlign);
+            stringFormat.Trimming = StringTrimming.EllipsisCharacter;
+
+            imageRect = Rectangle.Empty;
+            if (Image != null) {
+                int top = 0;
+                if (Vertical(ImageAlign) == StringAlignment.Center) {
+                    top = (Height - Image.Height) / 2;
+                } else if (Vertical(ImageAlign) == StringAlignment.Far) {
+                    top = Height - Image.Height;
+                }
+                imageRect = new Rectangle(0, top, Image.Width, Image.Height);
+            }
+
+            int textLeft = (Image != null) ? imageRect.Right + 4 : 0;
+            textRect = new Rectangle(textLeft, 0, Width - textLeft, Height);
+        }
+
+        static StringAlignment Horizontal(ContentAlignment alignment) {
+            // ContentAlignment holds one bit for each of the nine places, left ones in 0x111
+            if (((int)alignment & 0x444) != 0) {
+                return StringAlignment.Far;
+            }
+            return (((int)alignment & 0x222) != 0) ? StringAlignment.Center : StringAlignment.Near;
+        }
+
+        static StringAlignment Vertical(ContentAlignment alignment) {
+            // top places in 0x007, middle ones in 0x070, bottom ones in 0x700
+            if (((int)alignment & 0x700) != 0) {
+                return StringAlignment.Far;
+            }
+            return (((int)alignment & 0x070) != 0) ? StringAlignment.Center : StringAlignment.Near;
+        }
+        #endregion
+
         [Browsable(false)]
         public IColorTable ColorTable {
             get {

@@ -727,6 +727,7 @@ namespace Syretro.Mce.UI.Controls
             }
 
             redrawLists();
+            saveEnabled(exclusionListChanged());
 
             if (empty)
             {
@@ -851,7 +852,7 @@ namespace Syretro.Mce.UI.Controls
             {
                 mceView.BeginInit();
                 mceView.DisplayNameFilter = this.txtFilterMce.Text;
-                mceView.DisplayNameSortOrder = optNoSortMce.Checked ? SortOrder.Unsorted : SortOrder.Ascending;
+                mceView.DisplayNameSortOrder = optNoSortMce.Checked ? SortOrder.NoSort : SortOrder.SortAscending;
                 mceView.EndInit();
 
                 // The scroll position is read before Items.Clear(), which resets it. Below, it is
@@ -881,7 +882,7 @@ namespace Syretro.Mce.UI.Controls
             {
                 exView.BeginInit();
                 exView.DisplayNameFilter = this.txtFilterExList.Text;
-                exView.DisplayNameSortOrder = optNoSortExList.Checked ? SortOrder.Unsorted : SortOrder.Ascending;
+                exView.DisplayNameSortOrder = optNoSortExList.Checked ? SortOrder.NoSort : SortOrder.SortAscending;
                 exView.EndInit();
 
                 int MareEx = this.lstExclusionList.TopIndex;
