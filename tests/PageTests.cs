@@ -1,0 +1,121 @@
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Xunit;
+
+namespace Syretro.Mce.Tests
+{
+	/// <summary>
+	/// The rules of the pages, run through frmMain.
+	/// </summary>
+	public class PageTests
+	{
+		[Fact]
+		public void AllBlockedServicesMoveIntoTheExclusionListAndCanBeSaved()
+		{
+			using (App app = new App().Start())
+			{
+				App.Click(app.Find<Control>("lnkAllBlocked"));
+				Assert.Equal(new string[] { "BR Fernsehen", "KiKA" }, App.Items(app.Find<ListBox>("lstExclusionList")));
+				Assert.Equal(8, app.Find<ListBox>("lstMceChannels").Items.Count);
+				Assert.True(app.Find<Control>("lnkSaveExclusionList").Enabled);
+				Assert.True(app.Main.SaveButton.IsEnabled);
+			}
+		}
+
+		[Fact]
+		public void ServicesNotConfiguredInMediaCenterAreNotMoved()
+		{
+			using (App app = new App().Start())
+			{
+				ListBox mce = app.Find<ListBox>("lstMceChannels");
+				App.Select(mce, "Dienst 8 (nicht konfiguriert)", "ZDF");
+				string notice = Assert.Single(App.Answer(() => App.DoubleClick(mce), DialogResult.OK));
+				Assert.Equal("Nicht konfigurierte Dienste können nicht verschoben werden.", notice);
+				Assert.Equal(new string[] { "ZDF" }, App.Items(app.Find<ListBox>("lstExclusionList")));
+				Assert.Contains("Dienst 8 (nicht konfiguriert)", App.Items(mce));
+			}
+		}
+
+		[Fact]
+		public void TheExclusionListsFilterSortAndReverseTheSelection()
+		{
+			using (App app = new App().Start())
+			{
+				ListBox mce = app.Find<ListBox>("lstMceChannels");
+				app.Find<TextBox>("txtFilterMce").Text = "DAS";
+				Assert.Equal(new string[] { "Das Erste", "Das Erste HD" }, App.Items(mce));
+
+				app.Find<TextBox>("txtFilterMce").Text = "";
+				app.Find<RadioButton>("optAscMce").Checked = true;
+				Assert.Equal("3sat", App.Items(mce).First());
+				Assert.Equal("ZDF", App.Items(mce).Last());
+
+				App.Select(mce, "ZDF");
+				App.Click(app.Find<Control>("lnkLeftReverse"));
+				Assert.Equal(9, mce.SelectedItems.Count);
+				Assert.False(mce.GetSelected(mce.FindStringExact("ZDF")));
+			}
+		}
+
+		[Fact]
+		public void ASavedExclusionListShowsOnTheRightWithTheServicesOfMediaCenter()
+		{
+			using (App app = new App())
+			{
+				App.WriteList(new string[] { "ZDF", "Gibt es nicht" });
+				app.Start();
+				Assert.Equal(new string[] { "ZDF", "Gibt es nicht" }, App.Items(app.Find<ListBox>("lstExclusionList")));
+				Assert.DoesNotContain("ZDF", App.Items(app.Find<ListBox>("lstMceChannels")));
+				Assert.False(app.Main.SaveButton.IsEnabled);
+			}
+		}
+
+		[Fact]
+		public void TheBlockListFiltersSortsByColumnAndTicksAllOrNone()
+		{
+			using (App app = new App().Start())
+			{
+				App.Click(app.Find<Control>("lnkBlock"));
+				ListView list = app.Find<ListView>("lstMceServices");
+				app.Find<RadioButton>("optBlockedOnly").Checked = true;
+				Assert.Equal(new string[] { "5", "7" }, list.Items.Cast<ListViewItem>().Select(i => i.Text).ToArray());
+				app.Find<RadioButton>("optUnBlockedOnly").Checked = true;
+				Assert.Equal(8, list.Items.Count);
+				app.Find<RadioButton>("optShowAll").Checked = true;
+
+				App.Invoke(list, "OnColumnClick", new ColumnClickEventArgs(1));
+				Assert.Equal("3sat", list.Items[0].SubItems[1].Text);
+				App.Invoke(list, "OnColumnClick", new ColumnClickEventArgs(1));
+				Assert.Equal("ZDF", list.Items[0].SubItems[1].Text);
+				App.Invoke(list, "OnColumnClick", new ColumnClickEventArgs(0));
+				App.Invoke(list, "OnColumnClick", new ColumnClickEventArgs(0));
+				Assert.Equal("10", list.Items[0].Text);
+
+				App.Click(app.Find<Control>("lnkSelectAll"));
+				Assert.True(list.Items.Cast<ListViewItem>().All(i => i.Checked));
+				Assert.True(app.Main.SaveButton.IsEnabled);
+				App.Click(app.Find<Control>("lnkDeselectAll"));
+				Assert.True(list.Items.Cast<ListViewItem>().All(i => !i.Checked));
+				App.Click(app.Find<Control>("lnkLeftReverse"));
+				Assert.True(list.Items.Cast<ListViewItem>().All(i => i.Checked));
+			}
+		}
+
+		[Fact]
+		public void AllNotBlockedMovesEveryChannelWithAnUnblockedServiceInItsOrder()
+		{
+			using (App app = new App())
+			{
+				File.WriteAllText(app.StorePath, File.ReadAllText(app.StorePath).Replace(
+					"Name=\"Das Erste HD\" DisplayName=\"Das Erste HD\" IsBlocked=\"false\"", "Name=\"Das Erste HD\" DisplayName=\"Das Erste HD\" IsBlocked=\"true\""));
+				app.Start();
+				App.Click(app.Find<Control>("lnkReorder"));
+				App.Click(app.Find<Control>("lnkAllNotBlocked"));
+				Assert.Equal(new string[] { "ZDF", "Das Erste", "phoenix", "arte", "3sat", "tagesschau24" }, App.Items(app.Find<ListBox>("lstFavoritOrder")));
+				Assert.Equal(new string[] { "KiKA", "BR Fernsehen" }, App.Items(app.Find<ListBox>("lstMceChannels")));
+				Assert.True(app.Main.SaveButton.IsEnabled);
+			}
+		}
+	}
+}
