@@ -1,5 +1,3 @@
-using System;
-
 namespace Syretro.Mce.UI
 {
 	/// <summary>
