@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using Microsoft.Win32;
 using Syretro.Mce.Services;
