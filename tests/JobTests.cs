@@ -94,11 +94,16 @@ namespace Syretro.Mce.Tests
 		{
 			using (App app = new App().Start())
 			{
+				ListBox mce = app.Find<ListBox>("lstMceChannels");
 				App.Answer(() => App.Click(app.Find<Control>("lnkDeleteServices")), DialogResult.No);
-				Assert.Equal(10, app.Find<ListBox>("lstMceChannels").Items.Count);
+				Assert.Equal(10, mce.Items.Count);
 
-				App.Answer(() => App.Click(app.Find<Control>("lnkDeleteServices")), DialogResult.Yes);
-				Assert.Empty(app.Find<ListBox>("lstMceChannels").Items);
+				// unsaved moves are offered for saving first: Yes saves, No to the offer after it
+				App.Select(mce, "ZDF");
+				App.DoubleClick(mce);
+				App.Answer(() => App.Click(app.Find<Control>("lnkDeleteServices")), DialogResult.Yes, DialogResult.No, DialogResult.Yes);
+				Assert.Equal(new string[] { "ZDF" }, App.ReadList());
+				Assert.Empty(mce.Items);
 				Assert.DoesNotContain("<Service ", File.ReadAllText(app.StorePath));
 			}
 		}

@@ -1,6 +1,7 @@
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
+using Syretro.Mce.UI.Controls;
 using Xunit;
 
 namespace Syretro.Mce.Tests
@@ -16,7 +17,7 @@ namespace Syretro.Mce.Tests
 			using (App app = new App().Start())
 			{
 				App.Click(app.Find<Control>("lnkAllBlocked"));
-				Assert.Equal(new string[] { "BR Fernsehen", "KiKA" }, App.Items(app.Find<ListBox>("lstExclusionList")));
+				Assert.Equal(new string[] { "KiKA", "BR Fernsehen" }, App.Items(app.Find<ListBox>("lstExclusionList")));
 				Assert.Equal(8, app.Find<ListBox>("lstMceChannels").Items.Count);
 				Assert.True(app.Find<Control>("lnkSaveExclusionList").Enabled);
 				Assert.True(app.Main.SaveButton.IsEnabled);
@@ -82,7 +83,10 @@ namespace Syretro.Mce.Tests
 				Assert.Equal(new string[] { "5", "7" }, list.Items.Cast<ListViewItem>().Select(i => i.Text).ToArray());
 				app.Find<RadioButton>("optUnBlockedOnly").Checked = true;
 				Assert.Equal(8, list.Items.Count);
+				App.Click(app.Find<Control>("lnkLeftReverse"));
+				Assert.Empty(list.Items);
 				app.Find<RadioButton>("optShowAll").Checked = true;
+				Assert.True(list.Items.Cast<ListViewItem>().All(i => i.Checked));
 
 				App.Invoke(list, "OnColumnClick", new ColumnClickEventArgs(1));
 				Assert.Equal("3sat", list.Items[0].SubItems[1].Text);
@@ -99,6 +103,40 @@ namespace Syretro.Mce.Tests
 				Assert.True(list.Items.Cast<ListViewItem>().All(i => !i.Checked));
 				App.Click(app.Find<Control>("lnkLeftReverse"));
 				Assert.True(list.Items.Cast<ListViewItem>().All(i => i.Checked));
+			}
+		}
+
+		[Fact]
+		public void AFailedSaveAtThePromptKeepsThePageAndItsChanges()
+		{
+			using (App app = new App().Start())
+			{
+				// the registry value of the exclusion list can't be written
+				App.Select(app.Find<ListBox>("lstMceChannels"), "ZDF");
+				App.DoubleClick(app.Find<ListBox>("lstMceChannels"));
+				string values = "/etc/mono/registry/LocalMachine/software/mce2dvbs/values.xml";
+				File.Delete(values);
+				Directory.CreateDirectory(values);
+				try
+				{
+					string error = App.Answer(() => App.Click(app.Find<Control>("lnkReorder")), DialogResult.Yes).Last();
+					Assert.StartsWith("Speichern ist fehlgeschlagen.", error);
+				}
+				finally
+				{
+					Directory.Delete(values);
+				}
+				Assert.IsType<ctlExclusionList>(app.Page);
+				Assert.Equal(new string[] { "ZDF" }, App.Items(app.Find<ListBox>("lstExclusionList")));
+
+				// the store of Media Center can't be written
+				App.Answer(() => App.Click(app.Find<Control>("lnkReorder")), DialogResult.No);
+				App.Select(app.Find<ListBox>("lstMceChannels"), "arte");
+				App.DoubleClick(app.Find<ListBox>("lstMceChannels"));
+				File.Delete(app.StorePath);
+				Directory.CreateDirectory(app.StorePath);
+				Assert.Equal(2, App.Answer(() => app.Command("btnRefresh"), DialogResult.Yes).Count);
+				Assert.Equal(new string[] { "arte" }, App.Items(app.Find<ListBox>("lstFavoritOrder")));
 			}
 		}
 

@@ -410,11 +410,15 @@ namespace Syretro.Mce.UI.Controls {
         private void lnkLeftReverse_LinkClicked(object sender, System.Windows.Forms.LinkLabelLinkClickedEventArgs e) {
             lstMceServices.BeginUpdate();
 			
+            // Toggles the services of the rows shown and then redraws once: a toggled Checked
+            // would reach ItemCheck, which rebuilds a filtered list in the middle of the loop.
             for (int i = 0; i < lstMceServices.Items.Count; i++) {
-                lstMceServices.Items[i].Checked = !lstMceServices.Items[i].Checked;
+                MceService service = (MceService) lstMceServices.Items[i].Tag;
+                service.IsBlocked = !service.IsBlocked;
             }
 			
             lstMceServices.EndUpdate();
+            redrawLists();
         }
 
         private void lstMceServices_MouseEnter(object sender, System.EventArgs e) {

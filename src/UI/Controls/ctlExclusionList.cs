@@ -684,6 +684,9 @@ namespace Syretro.Mce.UI.Controls
 
         private void lnkDeleteServices_LinkClicked(object sender, System.Windows.Forms.LinkLabelLinkClickedEventArgs e)
         {
+            // The reload after deleting reads the stored list, so unsaved moves are offered for
+            // saving first.
+            if (!ensureSaved()) return;
             deleteAllServices(null, true);
         }
 
@@ -707,6 +710,7 @@ namespace Syretro.Mce.UI.Controls
             if (mceList == null) return;
 
             bool empty = false;
+            int end = exList.Count;
             // Walks backwards because MoveServiceTo removes entries from mceList, and a forward
             // index would skip the entry after each one removed.
             for (int i = mceList.Count - 1; i > -1; i--)
@@ -719,9 +723,9 @@ namespace Syretro.Mce.UI.Controls
                     }
                     else
                     {
-                        // Appending at exList.Count adds each blocked service at the end of the
-                        // exclusion list.
-                        mceList.MoveServiceTo(mceList[i], exList.Count, exList);
+                        // Inserting each one at the old end of the exclusion list, in front of
+                        // the one moved before it, keeps the blocked services in their order.
+                        mceList.MoveServiceTo(mceList[i], end, exList);
                     }
                 }
             }
@@ -1099,8 +1103,8 @@ namespace Syretro.Mce.UI.Controls
             bool ret = true;
             if (exclusionListChanged())
             {
-                // Yes saves and then continues, No discards the changes and continues, and only
-                // Cancel stops the caller.
+                // Yes saves and continues once the save went through, No discards the changes and
+                // continues, and Cancel or a failed save stops the caller.
                 switch (MessageBox.Show("ExclusionList wurde geändert. Möchten Sie die Änderungen speichern?", Tag.ToString(), MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question))
                 {
                     case DialogResult.Cancel:
@@ -1108,6 +1112,7 @@ namespace Syretro.Mce.UI.Controls
                         break;
                     case DialogResult.Yes:
                         saveExclusionList();
+                        ret = !exclusionListChanged();
                         break;
                 }
             }

@@ -1122,7 +1122,7 @@ namespace Syretro.Mce.UI.Controls
 			orderImportPath = string.Empty;
 			mceList   = null;
 			mceView   = null;
-			orderView = null;
+			orderList = null;
 			orderView = null;
 		}
 
@@ -1186,8 +1186,9 @@ namespace Syretro.Mce.UI.Controls
 			bool ret = true;
 			if (orderListChanged())
 			{
-				// Yes saves first and then lets the caller continue. No discards the changes.
-				// Cancel or closing the box returns false, so Deactivate, Refresh and import stop.
+				// Yes saves first and lets the caller continue once the save went through. No
+				// discards the changes. Cancel, closing the box or a failed save returns false, so
+				// Deactivate, Refresh and import stop.
 				System.Windows.Forms.DialogResult handleChange = System.Windows.Forms.MessageBox.Show(
 					       "Die Liste wurde geändert. Möchten Sie die Änderungen speichern?", this.Tag.ToString(),
 					       System.Windows.Forms.MessageBoxButtons.YesNoCancel, System.Windows.Forms.MessageBoxIcon.Question);
@@ -1198,6 +1199,7 @@ namespace Syretro.Mce.UI.Controls
 						break;
 					case System.Windows.Forms.DialogResult.Yes:
 						saveFavoritList();
+						ret = !orderListChanged();
 						break;
 					default: 
 						ret = false;
