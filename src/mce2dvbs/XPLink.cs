@@ -102,6 +102,7 @@ namespace Syretro.Mce.mce2dvbs {
                     0, 0, imageRect.Width, imageRect.Height,
                     GraphicsUnit.Pixel,
                     disAttr);
+                disAttr.Dispose();
             }
 
             Brush text = new SolidBrush(mouseOver ? hot : normal);
@@ -113,6 +114,8 @@ namespace Syretro.Mce.mce2dvbs {
             Font f = new Font(Font, mouseOver ? Font.Style | FontStyle.Underline : Font.Style);
             e.Graphics.DrawString(Text, f, text, r, stringFormat);
             text.Dispose();
+            f.Dispose();
+            stringFormat.Dispose();
         }
 
         #region layout

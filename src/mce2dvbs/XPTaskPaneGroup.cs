@@ -112,7 +112,7 @@ namespace Syretro.Mce.mce2dvbs
 			this.SetStyle( ControlStyles.ContainerControl, true );
 			this.moving = false;
 
-			this.BackColor = Color.Transparent;
+			base.BackColor = Color.Transparent;
 			this.colorTable = ColorTables.Dynamic;
 
 			this.SuspendLayout();
@@ -215,18 +215,22 @@ namespace Syretro.Mce.mce2dvbs
 				Pen backPen = new Pen( Color.FromArgb( 96, fore ), 1.5f );
 							
 				g.DrawEllipse( backPen, x, y, diameter+(0.55f), diameter+(0.4f) );
+				backPen.Dispose();
 
 				backPen = new Pen( Color.FromArgb( 64, fore ), 1.5f );
 
 				g.DrawEllipse( backPen, x, y, diameter+(1.55f), diameter+(1.4f) );
+				backPen.Dispose();
 
 				backPen = new Pen( Color.FromArgb( 32, fore ), 1.5f );
 
 				g.DrawEllipse( backPen, x, y, diameter+(2.55f), diameter+(2.4f) );
+				backPen.Dispose();
 
 				backPen = new Pen( fore, 1.5f );
 				
 				g.DrawEllipse( backPen, x, y, diameter-(0.25f), diameter-(0.6f) );
+				backPen.Dispose();
 
 				backBrush.Dispose();
 
@@ -508,6 +512,7 @@ namespace Syretro.Mce.mce2dvbs
 
 					brush.Dispose();
 				}
+				gp.Dispose();
 				e.Graphics.SmoothingMode = SmoothingMode.AntiAlias;
 
 				GraphicsUnit imageUnits = GraphicsUnit.Pixel;
@@ -568,6 +573,9 @@ namespace Syretro.Mce.mce2dvbs
 				}
 
 				backBrush.Dispose();
+				sf.Dispose();
+				foreBrush.Dispose();
+				boldFont.Dispose();
 
 				int chevronX = rect.Right - (this.minTitleHeight-this.expandBorder)-this.expandBorder;
 				// The button is 16 px; the extra offset of 9 beyond half its size places it
@@ -636,11 +644,13 @@ namespace Syretro.Mce.mce2dvbs
 				{
 					int combined = (border.R + border.G + border.B)/3;
 
+					pen.Dispose();
 				    pen = new Pen( Color.FromArgb( border.A, combined, combined, combined ) );
 				}
 
 
 				e.Graphics.DrawRectangle( pen, 0, titleHeight, ClientSize.Width-1, ClientSize.Height-1-this.titleHeight );
+				pen.Dispose();
 				
 			}
 			catch( System.Exception )
@@ -850,8 +860,8 @@ namespace Syretro.Mce.mce2dvbs
 			{
 				return base.BackColor;
 			}
-			// Ignored on purpose. The constructor sets Transparent, and later assignments must not
-			// change how the control is painted.
+			// Ignored on purpose. The constructor sets Transparent through base.BackColor, and later
+			// assignments must not change how the control is painted.
 			set
 			{
 				// Do Nothing
@@ -926,6 +936,7 @@ namespace Syretro.Mce.mce2dvbs
 			{
 				// Update Image
 				this.image = value;
+				int oldTitleHeight = this.titleHeight;
 
 				// Update Title Height
 				if( value != null )
@@ -937,6 +948,22 @@ namespace Syretro.Mce.mce2dvbs
 					if( this.titleHeight < this.minTitleHeight )
 					{
 						this.titleHeight = this.minTitleHeight;
+					}
+				}
+
+				// A collapsed group shows only its title, so it follows the new title height,
+				// and its children and the groups below move with it.
+				if( this.state == GroupState.Collapsed && Created && this.titleHeight != oldTitleHeight )
+				{
+					int delta = this.titleHeight - oldTitleHeight;
+
+					MoveChildren( delta );
+
+					Height = this.titleHeight;
+
+					if( Parent is XPTaskPane )
+					{
+						((XPTaskPane)Parent).GroupMoved( Name, delta, Top );
 					}
 				}
 
