@@ -137,6 +137,17 @@ namespace Syretro.Mce.Tests
 				Directory.CreateDirectory(app.StorePath);
 				Assert.Equal(2, App.Answer(() => app.Command("btnRefresh"), DialogResult.Yes).Count);
 				Assert.Equal(new string[] { "arte" }, App.Items(app.Find<ListBox>("lstFavoritOrder")));
+
+				// ticked services: the store can't be written either
+				Directory.Delete(app.StorePath);
+				File.Copy(App.SamplePath, app.StorePath);
+				App.Answer(() => App.Click(app.Find<Control>("lnkEpg")), DialogResult.No);
+				App.Click(app.Find<Control>("lnkBlock"));
+				app.Find<ListView>("lstMceServices").Items[3].Checked = true;
+				File.Delete(app.StorePath);
+				Directory.CreateDirectory(app.StorePath);
+				Assert.Equal(2, App.Answer(() => app.Command("btnRefresh"), DialogResult.Yes).Count);
+				Assert.True(app.Find<ListView>("lstMceServices").Items[3].Checked);
 			}
 		}
 

@@ -608,7 +608,7 @@ namespace Syretro.Mce.UI.Controls {
             }
         }
 
-        private void saveChanges() {
+        private bool saveChanges() {
             try {
                 ctlWaitForm.ShowWait(this);
 
@@ -636,8 +636,10 @@ namespace Syretro.Mce.UI.Controls {
                 // before the save are not kept.
                 resetState();
                 refreshLists();
+                return true;
             } catch (Exception e) {
                 AppRun.ShowErrorMessage("Speichern ist fehlgeschlagen.", e);
+                return false;
             } finally {
                 ctlWaitForm.HideWait(this);
             }
@@ -675,15 +677,15 @@ namespace Syretro.Mce.UI.Controls {
         private bool ensureSaved() {
             bool result = true;
             if (hasChanged()) {
-                // Yes saves and goes on even if the save fails, because saveChanges reports its
-                // own errors; only Cancel or closing the dialog returns false.
+                // Yes saves and goes on once the save went through; saveChanges reports its own
+                // errors. Cancel, closing the dialog or a failed save returns false.
                 DialogResult dlgRes = MessageBox.Show("Die Liste wurde geändert. Möchten Sie die Änderungen speichern?",
                     Tag.ToString(),
                     MessageBoxButtons.YesNoCancel,
                     MessageBoxIcon.Question);
                 switch (dlgRes) {
                     case DialogResult.Yes:
-                        saveChanges();
+                        result = saveChanges();
                         break;
                     case DialogResult.No:
                         break;
