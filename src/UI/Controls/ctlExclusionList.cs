@@ -625,15 +625,15 @@ namespace Syretro.Mce.UI.Controls
 
             // Splits the width left after the outer margins and the gap between the two groups.
             // Example: a width of 728 gives (728 - 40 - 50) / 2 = 319 pixels per group.
-            int groupWith = (this.Width - 40 - SPACE_WITH) / 2;
+            int groupWidth = (this.Width - 2 * BAND_WITH - SPACE_WITH) / 2;
 
-            this.groupMceChannals.Width = groupWith;
+            this.groupMceChannals.Width = groupWidth;
             this.groupMceChannals.Left = BAND_WITH;
 
-            this.groupExclusionLst.Width = groupWith;
-            // 70 equals BAND_WITH plus SPACE_WITH, so the right group starts after the left
-            // margin, the left group and the 50-pixel gap between them.
-            this.groupExclusionLst.Left = 70 + groupWith;
+            this.groupExclusionLst.Width = groupWidth;
+            // The right group starts after the left margin, the left group and the 50-pixel gap
+            // between them.
+            this.groupExclusionLst.Left = BAND_WITH + SPACE_WITH + groupWidth;
 
             int linkTop = this.groupMceChannals.Top + this.lstMceChannels.Top;
             // Starts at the vertical middle of the list and moves up by two button heights plus
@@ -746,9 +746,9 @@ namespace Syretro.Mce.UI.Controls
 
             // Whatever is selected first is stored as the view Position, which redrawLists uses to
             // restore the selection.
-            GenericServiceView ServiceView = (ls == this.lstMceChannels) ? mceView : exView;
+            GenericServiceView serviceView = (ls == this.lstMceChannels) ? mceView : exView;
 
-            if (ServiceView != null) ServiceView.Position = ls.SelectedIndex;
+            if (serviceView != null) serviceView.Position = ls.SelectedIndex;
         }
 
         private void lnkReverse_Click(object sender, System.EventArgs e)
@@ -861,15 +861,15 @@ namespace Syretro.Mce.UI.Controls
 
                 // The scroll position is read before Items.Clear(), which resets it. Below, it is
                 // capped at the last index because filtering may have shortened the list.
-                int MareMce = this.lstMceChannels.TopIndex;
+                int topIndexMce = this.lstMceChannels.TopIndex;
 
                 this.lstMceChannels.BeginUpdate();
                 this.lstMceChannels.Items.Clear();
                 this.lstMceChannels.Items.AddRange(mceView.ToArray());
                 if (this.lstMceChannels.Items.Count > 0 && !_notRestoreListIndex)
                 {
-                    if (MareMce > (this.lstMceChannels.Items.Count - 1)) MareMce = (this.lstMceChannels.Items.Count - 1);
-                    this.lstMceChannels.TopIndex = MareMce;
+                    if (topIndexMce > (this.lstMceChannels.Items.Count - 1)) topIndexMce = (this.lstMceChannels.Items.Count - 1);
+                    this.lstMceChannels.TopIndex = topIndexMce;
                 }
                 // Selection is taken from the view's Position rather than kept in the ListBox,
                 // because the items are rebuilt on every redraw.
@@ -889,15 +889,15 @@ namespace Syretro.Mce.UI.Controls
                 exView.DisplayNameSortOrder = optNoSortExList.Checked ? SortOrder.NoSort : SortOrder.SortAscending;
                 exView.EndInit();
 
-                int MareEx = this.lstExclusionList.TopIndex;
+                int topIndexEx = this.lstExclusionList.TopIndex;
 
                 this.lstExclusionList.BeginUpdate();
                 this.lstExclusionList.Items.Clear();
                 this.lstExclusionList.Items.AddRange(exView.ToArray());
                 if (this.lstExclusionList.Items.Count > 0 && !_notRestoreListIndex)
                 {
-                    if (MareEx > (this.lstExclusionList.Items.Count - 1)) MareEx = (this.lstExclusionList.Items.Count - 1);
-                    this.lstExclusionList.TopIndex = MareEx;
+                    if (topIndexEx > (this.lstExclusionList.Items.Count - 1)) topIndexEx = (this.lstExclusionList.Items.Count - 1);
+                    this.lstExclusionList.TopIndex = topIndexEx;
                 }
                 this.lstExclusionList.SelectedIndex = exView.Position;
             }
@@ -966,9 +966,9 @@ namespace Syretro.Mce.UI.Controls
                 // Inserting happens after the selected target entry. With an empty target list
                 // nothing is selected, so IndexOf is expected to give -1 and the insert index
                 // becomes 0.
-                int destStart = dest.IndexOf((GenericService)lsDest.SelectedItem) + 1;
+                int destStart = dest.IndexOf(lsDest.SelectedItem) + 1;
                 int destNextSelect = lsDest.SelectedIndex;
-                int sourceNextSelect = viewSource.IndexOf(((GenericService)lsSource.SelectedItems[0]));
+                int sourceNextSelect = viewSource.IndexOf(lsSource.SelectedItems[0]);
 
                 GenericService[] toMove = new GenericService[lsSource.SelectedItems.Count];
                 lsSource.SelectedItems.CopyTo(toMove, 0);
