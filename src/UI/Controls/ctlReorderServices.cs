@@ -1080,7 +1080,7 @@ namespace Syretro.Mce.UI.Controls
 		private void moveAllNotBlocked()
 		{
 			// Liste der nicht blockierten Dienste
-			System.Collections.ArrayList blockAccessFailList = new System.Collections.ArrayList();
+			System.Collections.ArrayList notBlockedList = new System.Collections.ArrayList();
 			if( mceList==null || orderList==null ) return;
 			try 
 			{
@@ -1089,17 +1089,17 @@ namespace Syretro.Mce.UI.Controls
 				{
 					if (mceList[i] != null && !mceList[i].IsBlocked )
 					{
-						blockAccessFailList.Add(mceList[i]);
+						notBlockedList.Add(mceList[i]);
 					}
 				}
 
 				// Da das Verschieben die Quellliste verändert,
 				// muß mit der Kopie gearbeitet werden.
-				for( int i=0; i<blockAccessFailList.Count; i++ )
+				for( int i=0; i<notBlockedList.Count; i++ )
 				{
 					// Int32.MaxValue is used as the insert index to append each service at the
 					// end, so the right list keeps the left list's order.
-					mceList.MoveServiceTo((GenericService)blockAccessFailList[i],Int32.MaxValue,orderList);
+					mceList.MoveServiceTo((GenericService)notBlockedList[i],Int32.MaxValue,orderList);
 				}
 			}
 			catch{}
