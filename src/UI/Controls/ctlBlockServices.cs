@@ -537,9 +537,9 @@ namespace Syretro.Mce.UI.Controls {
                         ctlWaitForm.HideWait(this);
                     }
                 }
-            } catch (Exception e2) {
+            } catch (Exception ex) {
                 lstMceServices.Items.Clear();
-                AppRun.ShowErrorMessage("Die Applikation konnte auf MCE nicht zugreifen.", e2);
+                AppRun.ShowErrorMessage("Die Applikation konnte auf MCE nicht zugreifen.", ex);
             }
         }
         
@@ -552,8 +552,8 @@ namespace Syretro.Mce.UI.Controls {
                 initPhase = true;
                 // Reads the list's current top item index and visible item count through Win32
                 // messages, before Items.Clear resets the scroll position.
-                int newTopIndex = (int) AppRun.SendMessage(new HandleRef(lstMceServices, lstMceServices.Handle), 0x1027, 0, 0);
-                int newTopShift = (int) AppRun.SendMessage(new HandleRef(lstMceServices, lstMceServices.Handle), 0x1028, 0, 0);
+                int topIndex = (int) AppRun.SendMessage(new HandleRef(lstMceServices, lstMceServices.Handle), 0x1027, 0, 0);
+                int countPerPage = (int) AppRun.SendMessage(new HandleRef(lstMceServices, lstMceServices.Handle), 0x1028, 0, 0);
                 mceView.BeginInit();
                 mceView.DisplayNameFilter = txtFilterMce.Text;
                 if (optShowAll.Checked) {
@@ -583,17 +583,16 @@ namespace Syretro.Mce.UI.Controls {
                 // Scrolls to the last item that was visible first, then to the old top item, so
                 // the old top row ends up at the top again. Example: top 40, 15 visible, 30 rows:
                 // 55 is clamped to 29, then 40 is out of range and nothing is restored.
-                if (lstMceServices.Items.Count > 0 && (_notRestoreListIndex == false) && newTopIndex > -1 && newTopIndex < lstMceServices.Items.Count) {
-                    int visibleItemCount;
-                    visibleItemCount = newTopIndex + newTopShift;
-                    if (visibleItemCount > lstMceServices.Items.Count - 1) {
-                        visibleItemCount = lstMceServices.Items.Count - 1;
+                if (lstMceServices.Items.Count > 0 && (_notRestoreListIndex == false) && topIndex > -1 && topIndex < lstMceServices.Items.Count) {
+                    int lastVisibleIndex = topIndex + countPerPage;
+                    if (lastVisibleIndex > lstMceServices.Items.Count - 1) {
+                        lastVisibleIndex = lstMceServices.Items.Count - 1;
                     }
                     try {
                         lstMceServices.BeginUpdate();
                         // Now scroll to new item index
-                        lstMceServices.EnsureVisible(visibleItemCount);
-                        lstMceServices.EnsureVisible(newTopIndex);
+                        lstMceServices.EnsureVisible(lastVisibleIndex);
+                        lstMceServices.EnsureVisible(topIndex);
                     } finally {
                         lstMceServices.EndUpdate();
                     }
