@@ -42,14 +42,14 @@ namespace Syretro.Mce.mce2dvbs {
                 try {
                     // Exact type comparison, so subclasses of XPTaskPaneGroup are not moved.
                     if (c.GetType().Equals(typeof(XPTaskPaneGroup)) &&
-                         !((XPTaskPaneGroup)c).Name.Equals(name) && c.Top > top) {
+                         !c.Name.Equals(name) && c.Top > top) {
                         // group is far enough below name to need moving
-                        ((XPTaskPaneGroup)c).moving = true; // let the group know it is being moved
+                        XPTaskPaneGroup group = (XPTaskPaneGroup)c;
+                        group.moving = true; // let the group know it is being moved
                         // moving stays true while Top changes so the group can tell this
                         // repositioning from one it started itself.
-                        XPTaskPaneGroup group = (XPTaskPaneGroup)c;
                         group.Top += delta;
-                        ((XPTaskPaneGroup)c).moving = false;
+                        group.moving = false;
                     }
                 } catch (Exception) {
                 }
