@@ -153,7 +153,6 @@ namespace Syretro.Mce.mce2dvbs
 		{
 			if( this.allowExpandCollapse )
 			{
-				Color oldFore = Color.White;
 				Color fore = Color.White;
 				Color back = Color.White;
 				Color title = Color.White;
@@ -192,8 +191,6 @@ namespace Syretro.Mce.mce2dvbs
 
 				if( !this.Enabled )
 				{
-					oldFore = fore;
-
 					combined = (fore.R + fore.G + fore.B)/3;
 					fore = Color.FromArgb( combined, combined, combined );
 
@@ -239,11 +236,6 @@ namespace Syretro.Mce.mce2dvbs
 				// Up arrow while expanded and down arrow while collapsed. The hover colour is used
 				// only when the pointer is over the title and toggling is allowed.
 				DrawUtil.DrawGlyph( (this.GroupState == GroupState.Expanded ? Glyph.Up : Glyph.Down), (this.IsHot() ? buttonRing3 : title), g, x, y+1 );
-
-				if( !this.Enabled )
-				{
-					fore = oldFore;
-				}
 			}
 		}
 		/// <summary>
@@ -252,9 +244,7 @@ namespace Syretro.Mce.mce2dvbs
 		/// </summary>
 		private bool IsHot()
 		{
-			Point p = PointToClient(Cursor.Position);
-
-			p = PointToClient( Cursor.Position );
+			Point p = PointToClient( Cursor.Position );
 
 			return( IsOverTitle( p.X, p.Y ) && this.allowExpandCollapse );
 		}
@@ -544,8 +534,6 @@ namespace Syretro.Mce.mce2dvbs
 
 				SolidBrush foreBrush = new SolidBrush( fore );
 
-				SolidBrush backBrush = new SolidBrush( System.Drawing.Color.FromArgb( 40, fore ) );
-
 				float textX = xMove;
 				// Reserves room on the right for the chevron so long titles end in an ellipsis
 				// before reaching the button.
@@ -572,7 +560,6 @@ namespace Syretro.Mce.mce2dvbs
 					ControlPaint.DrawStringDisabled( e.Graphics, Text, boldFont, disabled, textRect, sf );
 				}
 
-				backBrush.Dispose();
 				sf.Dispose();
 				foreBrush.Dispose();
 				boldFont.Dispose();
