@@ -100,7 +100,7 @@ namespace Syretro.Mce.UI
 			get
 			{
 				return
-					Application.ProductName + ", Version: " + Application.ProductVersion.ToString()
+					Application.ProductName + ", Version: " + Application.ProductVersion
 					+ Environment.NewLine
 					+ Environment.NewLine;
 			}
