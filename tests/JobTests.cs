@@ -12,7 +12,7 @@ namespace Syretro.Mce.Tests
 	public class JobTests
 	{
 		[Fact]
-		public void J1_StartShowsTheExclusionListFilledFromMediaCenter()
+		public void StartShowsTheExclusionListFilledFromMediaCenter()
 		{
 			using (App app = new App().Start())
 			{
@@ -24,7 +24,7 @@ namespace Syretro.Mce.Tests
 		}
 
 		[Fact]
-		public void J2_LeavingAChangedPageAsksAndCancelStays()
+		public void LeavingAChangedPageAsksAndCancelStays()
 		{
 			using (App app = new App().Start())
 			{
@@ -46,7 +46,7 @@ namespace Syretro.Mce.Tests
 		}
 
 		[Fact]
-		public void J3_MovedEntriesGoAfterTheSelectedTargetAndSaveToTheRegistry()
+		public void MovedEntriesGoAfterTheSelectedTargetAndSaveToTheRegistry()
 		{
 			using (App app = new App().Start())
 			{
@@ -68,7 +68,7 @@ namespace Syretro.Mce.Tests
 		}
 
 		[Fact]
-		public void J4_AnExportedListImportsAgainAndAnotherFormatIsRefused()
+		public void AnExportedListImportsAgainAndAnotherFormatIsRefused()
 		{
 			using (App app = new App().Start())
 			{
@@ -90,7 +90,7 @@ namespace Syretro.Mce.Tests
 		}
 
 		[Fact]
-		public void J5_DeleteAllServicesEmptiesMediaCenterOnlyOnYes()
+		public void DeleteAllServicesEmptiesMediaCenterOnlyOnYes()
 		{
 			using (App app = new App().Start())
 			{
@@ -109,7 +109,7 @@ namespace Syretro.Mce.Tests
 		}
 
 		[Fact]
-		public void J6_ATickedServiceIsBlockedInMediaCenterOnceSaved()
+		public void ATickedServiceIsBlockedInMediaCenterOnceSaved()
 		{
 			using (App app = new App().Start())
 			{
@@ -127,7 +127,7 @@ namespace Syretro.Mce.Tests
 		}
 
 		[Fact]
-		public void J7_SavingTheOrderBlocksTheRestAndReordersTheLineup()
+		public void SavingTheOrderBlocksTheRestAndReordersTheLineup()
 		{
 			using (App app = new App().Start())
 			{
@@ -148,7 +148,7 @@ namespace Syretro.Mce.Tests
 		}
 
 		[Fact]
-		public void J8_AnExportedOrderImportsOntoTodaysChannelsAndAnotherFormatIsRefused()
+		public void AnExportedOrderImportsOntoTodaysChannelsAndAnotherFormatIsRefused()
 		{
 			using (App app = new App().Start())
 			{
@@ -171,7 +171,7 @@ namespace Syretro.Mce.Tests
 		}
 
 		[Fact]
-		public void J9_CommandBarMovesSavesReloadsAndShowsHelp()
+		public void CommandBarMovesSavesReloadsAndShowsHelp()
 		{
 			using (App app = new App().Start())
 			{
@@ -204,7 +204,7 @@ namespace Syretro.Mce.Tests
 		}
 
 		[Fact]
-		public void J10_NoStoreToReadShowsTheErrorDialog()
+		public void NoStoreToReadShowsTheErrorDialog()
 		{
 			using (App app = new App(false))
 			{
@@ -216,7 +216,7 @@ namespace Syretro.Mce.Tests
 		}
 
 		[Fact]
-		public void J11_ClosingWithUnsavedChangesAsksAndCancelKeepsTheWindow()
+		public void ClosingWithUnsavedChangesAsksAndCancelKeepsTheWindow()
 		{
 			using (App app = new App().Start())
 			{
