@@ -518,15 +518,15 @@ namespace Syretro.Mce.mce2dvbs
 
 					RectangleF srcRect = this.image.GetBounds( ref imageUnits );
 
-					Rectangle texRect = new Rectangle( ( this.image.Width < titleHeight ? iconBorder : 0 ), (titleHeight/2) - (this.image.Height/2), this.image.Width, this.image.Height );
+					Rectangle imageRect = new Rectangle( ( this.image.Width < titleHeight ? iconBorder : 0 ), (titleHeight/2) - (this.image.Height/2), this.image.Width, this.image.Height );
 										
 					if( this.Enabled )
 					{
-						e.Graphics.DrawImage( this.image, texRect, (int)srcRect.Left, (int)srcRect.Top, (int)srcRect.Width, (int)srcRect.Height, imageUnits );
+						e.Graphics.DrawImage( this.image, imageRect, (int)srcRect.Left, (int)srcRect.Top, (int)srcRect.Width, (int)srcRect.Height, imageUnits );
 					}
 					else
 					{	
-						e.Graphics.DrawImage( this.image, texRect, (int)srcRect.Left, (int)srcRect.Top, (int)srcRect.Width, (int)srcRect.Height, imageUnits, grayAttributes );
+						e.Graphics.DrawImage( this.image, imageRect, (int)srcRect.Left, (int)srcRect.Top, (int)srcRect.Width, (int)srcRect.Height, imageUnits, grayAttributes );
 					}
 				}
 				
@@ -673,14 +673,14 @@ namespace Syretro.Mce.mce2dvbs
 					{
 						change = true;
 
-						int maxRate = (this.groupHeight - this.titleHeight);
+						int distance = (this.groupHeight - this.titleHeight);
 						int move = 4;
 
 						moving = true;
 
 						// The loop stops before overshooting. The remainder, e.g. 72 - 68 = 4 or a
 						// leftover of 0 to 3 px, is applied once afterwards.
-						for( int i = 0; i <= (maxRate - move); i += move )
+						for( int i = 0; i <= (distance - move); i += move )
 						{
 							MoveChildren( move );
 
@@ -747,12 +747,12 @@ namespace Syretro.Mce.mce2dvbs
 						// exactly this size.
 						this.groupHeight = Height;
 
-						int maxRate = Height - titleHeight;
+						int distance = Height - titleHeight;
 						int move = 4;
 
 						moving = true;
 
-						for( int i = 0; i <= (maxRate - move); i += move )
+						for( int i = 0; i <= (distance - move); i += move )
 						{
 							MoveChildren( -(move) );
 
